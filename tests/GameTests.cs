@@ -169,6 +169,13 @@ public class GameTests
         Assert.Equal("##", Cell(1, 0));
     }
 
+    [Fact]
+    public void TheHandCornerTakesClicksWhileNoCardIsPicked()
+    {
+        Do("down D", "wait 1.3", "up D", "down W", "wait 0.7", "up W", "click 236 140");
+        Assert.True(Player.inShop);
+    }
+
     [Theory]
     [InlineData(1, 70, "2")]
     [InlineData(2, 150, "5")]
