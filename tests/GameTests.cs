@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -133,6 +134,12 @@ public class GameTests
         Do("card 0", Click(0, 0));
         Assert.Equal("##", Cell(0, 0));
         Assert.Contains("Hoe Uses Left: 4", Game.Screen());
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        Do(Click(-9, 0));
+        Console.SetOut(console);
+        Assert.Equal("", output.ToString());
     }
 
     [Fact]
@@ -213,12 +220,13 @@ public class GameTests
     [Fact]
     public void TheShopTileOpensTheShopAndCloseGoesBack()
     {
-        Do(Click(6, 3));
+        Do("card 0", Click(6, 3), Click(0, 0));
         Assert.False(Player.islandUI.activeSelf);
         Assert.EndsWith("\nShop: coins 0, hoe price 25", Game.Screen());
         Do("close");
         Assert.True(Player.islandUI.activeSelf);
         Assert.False(Player.shopUI.activeSelf);
+        Assert.Equal("..", Cell(0, 0));
     }
 
     [Fact]

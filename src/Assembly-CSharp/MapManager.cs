@@ -93,7 +93,7 @@ public class MapManager : MonoBehaviour
 
     void Update()
     { // Called every frame.
-        if (Input.GetKeyDown(KeyCode.Mouse0))
+        if (Input.GetKeyDown(KeyCode.Mouse0) && !PlayerManager.inShop)
         {
             Vector2 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             Vector3Int gridPos = map.WorldToCell(mousePos);
@@ -112,7 +112,7 @@ public class MapManager : MonoBehaviour
                 {
                     index = cropTilePos.IndexOf(gridPos);
                 }
-                int tType = dataFromTiles[lookingAt].type;
+                int tType = lookingAt != null && dataFromTiles.ContainsKey(lookingAt) ? dataFromTiles[lookingAt].type : -1; // -1 no tile.
 
                 if (PlayerManager.getHoeUses() > 0 && PlayerManager.getSelectedItem() == 0 && PlayerManager && PlayerManager.getInventory() > 0 && tType == 0)
                 { // hoe clicking on grass.
