@@ -3,7 +3,7 @@ using UnityEngine;
 public class CameraMovement : MonoBehaviour
 {
     private float cameraSpeed = 0f;
-    private float camScollSpeed = 0.5f;
+    private float camScrollSpeed = 0.5f;
     private int verticalDirection = 0;
     private int horizontalDirection = 0;
     private int directionalButtonsDown = 0;
@@ -69,7 +69,7 @@ public class CameraMovement : MonoBehaviour
         // Mouse Scroll cam zoom.
         if (Input.GetAxis("Mouse ScrollWheel") < 0f && !PlayerManager.inShop)
         { // zoom out max 15.
-            cam.orthographicSize += camScollSpeed;
+            cam.orthographicSize += camScrollSpeed;
             if (cam.orthographicSize > 15f)
             {
                 cam.orthographicSize = 15f;
@@ -77,7 +77,7 @@ public class CameraMovement : MonoBehaviour
         }
         else if (Input.GetAxis("Mouse ScrollWheel") > 0f && !PlayerManager.inShop)
         { // zoom in max 5.
-            cam.orthographicSize -= camScollSpeed;
+            cam.orthographicSize -= camScrollSpeed;
             if (cam.orthographicSize < 5f)
             {
                 cam.orthographicSize = 5f;
